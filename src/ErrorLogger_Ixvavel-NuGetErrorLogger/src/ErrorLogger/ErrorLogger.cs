@@ -58,17 +58,17 @@ namespace ErrorLogger
         {
             try
             {
-                if (!Directory.Exists(appDataPath + String.Format("\\{0}\\Errors\\", LogDirectory)))
+                if (!Directory.Exists(appDataPath + String.Format("/{0}/Errors/", LogDirectory)))
                 {
-                    Directory.CreateDirectory(appDataPath + String.Format("\\{0}\\Errors\\", LogDirectory));
+                    Directory.CreateDirectory(appDataPath + String.Format("/{0}/Errors/", LogDirectory));
                 }
 
-                if (File.Exists(appDataPath + String.Format("\\{0}\\Errors\\errlog.txt", LogDirectory)))
+                if (File.Exists(appDataPath + String.Format("/{0}/Errors/errlog.txt", LogDirectory)))
                 {
-                    var fLog = new FileInfo(appDataPath + String.Format("\\{0}\\Errors\\errlog.txt", LogDirectory));
+                    var fLog = new FileInfo(appDataPath + String.Format("/{0}/Errors/errlog.txt", LogDirectory));
                     if (fLog.Length > 250000000)
                     {
-                        var errLogFile = new FileInfo(appDataPath + String.Format("\\{0}\\Errors\\errlog.txt", LogDirectory));
+                        var errLogFile = new FileInfo(appDataPath + String.Format("/{0}/Errors/errlog.txt", LogDirectory));
                         if (errLogFile.Exists)
                         {
                             // Build the new name for the log file from the current date and time
@@ -76,12 +76,12 @@ namespace ErrorLogger
                                                        + DateTime.Now.Day.ToString() + DateTime.Now.Hour.ToString() + DateTime.Now.Minute.ToString();
 
                             // Rename the file  
-                            errLogFile.MoveTo(appDataPath + String.Format("\\{0}\\Errors\\", LogDirectory) + newErrLogFileName + "-errlog.txt");
+                            errLogFile.MoveTo(appDataPath + String.Format("/{0}/Errors/", LogDirectory) + newErrLogFileName + "-errlog.txt");
 
                             // Delete the file if it exists.  
                             try
                             {
-                                File.Delete(appDataPath + String.Format("\\{0}\\Errors\\", LogDirectory) + newErrLogFileName + "-errlog.txt");
+                                File.Delete(appDataPath + String.Format("/{0}/Errors/", LogDirectory) + newErrLogFileName + "-errlog.txt");
                             }
                             catch (Exception)
                             {
@@ -90,12 +90,12 @@ namespace ErrorLogger
                     }
                 }
 
-                var fs = new FileStream(appDataPath + String.Format("\\{0}\\Errors\\errlog.txt", LogDirectory), FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                var fs = new FileStream(appDataPath + String.Format("/{0}/Errors/errlog.txt", LogDirectory), FileMode.OpenOrCreate, FileAccess.ReadWrite);
                 var s = new StreamWriter(fs);
                 s.Close();
                 fs.Close();
 
-                var fs1 = new FileStream(appDataPath + String.Format("\\{0}\\Errors\\errlog.txt", LogDirectory), FileMode.Append, FileAccess.Write);
+                var fs1 = new FileStream(appDataPath + String.Format("/{0}/Errors/errlog.txt", LogDirectory), FileMode.Append, FileAccess.Write);
                 var s1 = new StreamWriter(fs1);
                 s1.Write("Title: " + title + "\r\n");
                 s1.Write("Message: " + msg + "\r\n");
