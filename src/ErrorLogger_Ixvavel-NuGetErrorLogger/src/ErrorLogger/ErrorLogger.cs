@@ -75,9 +75,6 @@ namespace ErrorLogger
                             String newErrLogFileName = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString()
                                                        + DateTime.Now.Day.ToString() + DateTime.Now.Hour.ToString() + DateTime.Now.Minute.ToString();
 
-                            // Rename the file  
-                            errLogFile.MoveTo(appDataPath + String.Format("/{0}/Errors/", LogDirectory) + newErrLogFileName + "-errlog.txt");
-
                             // Delete the file if it exists.  
                             try
                             {
@@ -86,6 +83,9 @@ namespace ErrorLogger
                             catch (Exception)
                             {
                             }
+
+                            // Rename the file  
+                            errLogFile.MoveTo(appDataPath + String.Format("/{0}/Errors/", LogDirectory) + newErrLogFileName + "-errlog.txt");
                         }
                     }
                 }

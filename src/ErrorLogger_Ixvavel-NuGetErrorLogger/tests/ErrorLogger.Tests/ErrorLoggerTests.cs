@@ -71,7 +71,8 @@ namespace ErrorLogger.Tests
 
             new ErrorLogger("MyApp").WriteToErrorLog("fresh", "at A", "After rollover");
 
-            Assert.Equal(LogFile("MyApp"), Assert.Single(Directory.GetFiles(Path.GetDirectoryName(LogFile("MyApp")))));
+            String archive = Assert.Single(Directory.GetFiles(Path.GetDirectoryName(LogFile("MyApp")), "*-errlog.txt"));
+            Assert.Equal(250000001, new FileInfo(archive).Length);
             Assert.StartsWith("Title: After rollover\r\n", File.ReadAllText(LogFile("MyApp")));
         }
 
