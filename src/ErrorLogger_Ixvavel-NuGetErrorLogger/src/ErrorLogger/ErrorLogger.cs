@@ -65,10 +65,9 @@ namespace ErrorLogger
 
                 if (File.Exists(appDataPath + String.Format("/{0}/Errors/errlog.txt", LogDirectory)))
                 {
-                    var fLog = new FileInfo(appDataPath + String.Format("/{0}/Errors/errlog.txt", LogDirectory));
-                    if (fLog.Length > 250000000)
+                    var errLogFile = new FileInfo(appDataPath + String.Format("/{0}/Errors/errlog.txt", LogDirectory));
+                    if (errLogFile.Length > 250000000)
                     {
-                        var errLogFile = new FileInfo(appDataPath + String.Format("/{0}/Errors/errlog.txt", LogDirectory));
                         if (errLogFile.Exists)
                         {
                             // Build the new name for the log file from the current date and time
